@@ -205,7 +205,8 @@ public class GameController : MonoBehaviour
         hasShownRecordDriftNotification = false;
         canAwardSpeedBonus = true;
         canAwardDoubleSpeedBonus = true;
-        canAwardSpeedBonus = true;
+        canAwardBigJumpBonus = true;
+        canAwardJumpBonus = true;
         achLabelShowCount = 0;
 
         recordJumpSource = GetAudioSource(recordJumpClip);
