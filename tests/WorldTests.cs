@@ -139,6 +139,17 @@ public class WorldTests : Play
 	}
 
 	[Fact]
+	public void ARocketRisesOnceAndIsPutAway()
+	{
+		StartGame("FreePlay");
+		Transform rocket = Find("Rocket1").transform;
+		Run("touch MotorBike1/LandingTrigger Rocket1", "wait 1", "touch MotorBike1/LandingTrigger Rocket1", "wait 1.9");
+		Assert.True(rocket.position.y > 50f);
+		Run("wait 0.2");
+		Assert.False(rocket.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void RagdollsWakeAreHitAndGoWhenUnseen()
 	{
 		StartGame("FreePlay");

@@ -60,17 +60,16 @@ namespace UnityEngine
 	{
 		public static float timeScale = 1f;
 		public static float deltaTime { get { return Engine.FrameTime * timeScale; } }
-		public static float time { get { return (float)Engine.time; } }
 	}
 
-	public enum KeyCode { None, Escape, Return, Space }
+	public enum KeyCode { None, Escape }
 
 	public static class Input
 	{
 		public static bool GetKeyDown(KeyCode key) { return Engine.keysDown.Contains(key); }
 	}
 
-	public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, OSXPlayer, IPhonePlayer, Android }
+	public enum RuntimePlatform { LinuxPlayer, IPhonePlayer, Android }
 
 	public class AsyncOperation
 	{
@@ -232,7 +231,6 @@ namespace UnityEngine
 		public Collision(Collider collider) { this.collider = collider; }
 
 		public Transform transform { get { return collider.transform; } }
-		public GameObject gameObject { get { return collider.gameObject; } }
 	}
 
 	public class Texture : Object
