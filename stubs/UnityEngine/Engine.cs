@@ -48,8 +48,7 @@ namespace UnityEngine
 		/// preferences read from the given file (none when null).</summary>
 		public static void Reset(string preferencesFile)
 		{
-			foreach (GameObject o in objects.Where(o => o.transform.parent == null).ToList())
-				DestroyNow(o);
+			DestroyRoots(false);
 			objects.Clear();
 			resources.Clear();
 			scenes.Clear();
@@ -127,14 +126,17 @@ namespace UnityEngine
 		/// <summary>A trigger enter (or exit) between target and other's collider.</summary>
 		public static void Touch(GameObject target, GameObject other, bool enter)
 		{
-			Collider collider = other.GetComponent<Collider>() ?? AddComponent(other, new BoxCollider());
-			Deliver(target, enter ? "OnTriggerEnter" : "OnTriggerExit", collider);
+			Deliver(target, enter ? "OnTriggerEnter" : "OnTriggerExit", ColliderOf(other));
 		}
 
 		public static void Hit(GameObject target, GameObject other)
 		{
-			Collider collider = other.GetComponent<Collider>() ?? AddComponent(other, new BoxCollider());
-			Deliver(target, "OnCollisionEnter", new Collision(collider));
+			Deliver(target, "OnCollisionEnter", new Collision(ColliderOf(other)));
+		}
+
+		static Collider ColliderOf(GameObject other)
+		{
+			return other.GetComponent<Collider>() ?? AddComponent(other, new BoxCollider());
 		}
 
 		/// <summary>Destroys what was destroyed, then loads the asked scene or quits.</summary>
@@ -148,16 +150,14 @@ namespace UnityEngine
 			}
 			if (quitRequested)
 			{
-				foreach (GameObject o in objects.Where(o => o.transform.parent == null).ToList())
-					DestroyNow(o);
+				DestroyRoots(false);
 				HasQuit = true;
 			}
 			else if (pendingScene != null)
 			{
 				string scene = pendingScene;
 				pendingScene = null;
-				foreach (GameObject o in objects.Where(o => o.transform.parent == null && !o.keep).ToList())
-					DestroyNow(o);
+				DestroyRoots(true);
 				Application.loadedLevelName = scene;
 				Build(() => { scenes[scene](); return null; });
 				// A scene's scripts start before its first frame is drawn.
@@ -297,7 +297,7 @@ namespace UnityEngine
 		static List<MonoBehaviour> StartPass()
 		{
 			List<MonoBehaviour> running = Behaviours(objects.ToList());
-			foreach (MonoBehaviour b in running.Where(b => !b.started))
+			foreach (MonoBehaviour b in running)
 			{
 				if (Runs(b) && !b.started)
 				{
@@ -363,6 +363,14 @@ namespace UnityEngine
 				if (b)
 					Call(b, message, argument);
 			}
+		}
+
+		/// <summary>Destroys every root object and what is under it, but for those kept across
+		/// scene loads when asked.</summary>
+		static void DestroyRoots(bool keepPersistent)
+		{
+			foreach (GameObject o in objects.Where(o => o.transform.parent == null && !(keepPersistent && o.keep)).ToList())
+				DestroyNow(o);
 		}
 
 		static void DestroyNow(Object obj)
