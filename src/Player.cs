@@ -198,7 +198,7 @@ public class Player : MonoBehaviour {
 				// to a small step.
 				backwardAngleDiff = Mathf.Clamp(360f-backwardAngleDiff, 10f, 14f);
 				if(Application.platform == RuntimePlatform.Android)
-					backwardAngleDiff = Mathf.Clamp(360f-backwardAngleDiff, 20f, 24f);
+					backwardAngleDiff = Mathf.Clamp(360f-GetDiff((int)prevY, (int)myTransform.eulerAngles.x), 20f, 24f);
 			}
 			backwardAngle -= backwardAngleDiff;
 			// Backward starts at 360 and falls; reaching 5 or below is a full backward flip.
