@@ -57,12 +57,11 @@ public static class KTPlayerPrefs {
 			string[] strs = val.Split ('$');
 			if(strs.Length > 1)
 			{
-				string str = strs[1];
-				int val1 = 0;
-				// A value that fails to parse leaves val1 at 0, so corrupt and absent entries both
+				int value = 0;
+				// A failed parse leaves value at 0, so corrupt and absent entries both
 				// read as 0.
-				int.TryParse(str, out val1);
-				return val1;
+				int.TryParse(strs[1], out value);
+				return value;
 			}
 			else
 				return 0;
@@ -79,10 +78,9 @@ public static class KTPlayerPrefs {
 			string[] strs = val.Split ('$');
 			if(strs.Length > 1)
 			{
-				string str = strs[1];
-				long val1 = 0;
-				long.TryParse(str, out val1);
-				return val1;
+				long value = 0;
+				long.TryParse(strs[1], out value);
+				return value;
 			}
 			else
 				return 0;
@@ -94,24 +92,18 @@ public static class KTPlayerPrefs {
 
 	static string GetKey(string key)
 	{
-		string strKey = string.Empty;
 		// This relies on string.GetHashCode giving the same result on every run; if it changes,
 		// saved values are no longer found.
-		strKey = string.Empty +key.GetHashCode() + key;
-		return strKey;
+		return string.Empty + key.GetHashCode() + key;
 	}
 
 	static string GetValue(int val)
 	{
-		string strKey = string.Empty;
-		strKey = string.Empty + val.GetHashCode() + "$" + val;
-		return strKey;
+		return string.Empty + val.GetHashCode() + "$" + val;
 	}
 
 	static string GetLongValue(long val)
 	{
-		string strKey = string.Empty;
-		strKey = string.Empty + val.GetHashCode() + "$" + val;
-		return strKey;
+		return string.Empty + val.GetHashCode() + "$" + val;
 	}
 }
