@@ -124,7 +124,7 @@ public class GameController : MonoBehaviour
     private AudioSource doubleSpeedBonusSource;
     private AudioSource jump150mSource;
     private AudioSource jump100mSource;
-    private AudioSource heliCopterSource;
+    private AudioSource helicopterHitSource;
     private AudioSource victorySource;
     private AudioSource objectiveCompleteSource;
     private AudioSource backgroundMusic;
@@ -216,7 +216,7 @@ public class GameController : MonoBehaviour
         jump100mSource = GetAudioSource(jump100mClip);
         speedBonusSource = GetAudioSource(speedBonusClip);
         doubleSpeedBonusSource = GetAudioSource(doubleSpeedBonusClip);
-        heliCopterSource = GetAudioSource(helicopterHitClip);
+        helicopterHitSource = GetAudioSource(helicopterHitClip);
         victorySource = GetAudioSource(victoryClip);
         objectiveCompleteSource = GetAudioSource(objectiveCompleteClip, 0.5f);
         backgroundMusic = GetAudioSource(backgroundClips[0], 0.3f);
@@ -301,7 +301,7 @@ public class GameController : MonoBehaviour
             // it keeps the panel, the ad and GamePaused to a single run.
             if (time > 0f)
             {
-                time -= Time.deltaTime * 1f;
+                time -= Time.deltaTime;
                 // The cast binds before the division, so the float is truncated first. For
                 // example, 125.7 s becomes 125, which shows as 2:05.
                 int minutes = (int)time / 60;
@@ -614,8 +614,7 @@ public class GameController : MonoBehaviour
 
         // Distance is kept in kilometres, so it is scaled back by 1000. For example, 2.35 km is
         // stored as 2350.
-        int dis = (int)(this.distance * 1000f);
-        Controller.UpdateTotalDistance(dis);
+        Controller.UpdateTotalDistance((int)(distance * 1000f));
 
         Controller.UpdateTotalJump(totalJumpDistance);
         Controller.UpdateTotalDrift(totalDriftDistance);
@@ -1102,13 +1101,13 @@ public class GameController : MonoBehaviour
         }
     }
 
-    public void UpdateBonusCash(int val, string disc)
+    public void UpdateBonusCash(int val, string desc)
     {
         bonusCashLabel.text = "+$ " + val.ToString();
 
-        if (!disc.Equals(string.Empty))
+        if (!desc.Equals(string.Empty))
         {
-            bonusCashLabel.text = bonusCashLabel.text + "\n" + disc;
+            bonusCashLabel.text = bonusCashLabel.text + "\n" + desc;
         }
 
         bonusCashLabel.gameObject.SetActive(true);
@@ -1132,7 +1131,7 @@ public class GameController : MonoBehaviour
 
     public void PlayHelicopterHitSound()
     {
-        heliCopterSource.Play();
+        helicopterHitSource.Play();
     }
 
     public void ShowVehicleMessage(string msg)
