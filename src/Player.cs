@@ -160,15 +160,15 @@ public class Player : MonoBehaviour {
 	{
 		// Flips only count after a quarter second in the air, so small bumps don't begin rotating.
 		if (isInAir && inAirTime > 0.25f) {
-			float prevY = myTransform.eulerAngles.x;
+			float prevAngle = myTransform.eulerAngles.x;
 			myTransform.Rotate(Vector3.right * Time.deltaTime * 300f);
 			// -1 means the step is not yet measured; it is taken from the first frame's turn,
 			// clamped to 10-14 degrees, or 20-24 on Android.
 			if(forwardAngleDiff == -1)
 			{
-				forwardAngleDiff = Mathf.Clamp(GetDiff((int)prevY, (int)myTransform.eulerAngles.x), 10, 14);
+				forwardAngleDiff = Mathf.Clamp(GetDiff((int)prevAngle, (int)myTransform.eulerAngles.x), 10, 14);
 				if(Application.platform == RuntimePlatform.Android)
-					forwardAngleDiff = Mathf.Clamp(GetDiff((int)prevY, (int)myTransform.eulerAngles.x), 20, 24);
+					forwardAngleDiff = Mathf.Clamp(GetDiff((int)prevAngle, (int)myTransform.eulerAngles.x), 20, 24);
 			}
 			forwardAngle += forwardAngleDiff;
 			// The angle is built from the fixed step, not the real rotation; e.g. 12 degrees a
@@ -188,17 +188,17 @@ public class Player : MonoBehaviour {
 	public void CheckForBackwardFlip()
 	{
 		if (isInAir && inAirTime > 0.25f) {
-			float prevY = myTransform.eulerAngles.x;
+			float prevAngle = myTransform.eulerAngles.x;
 			myTransform.Rotate(Vector3.left * Time.deltaTime * 300f);
 
 			if(backwardAngleDiff == -1)
 			{
-				backwardAngleDiff = GetDiff((int)prevY, (int)myTransform.eulerAngles.x);
+				backwardAngleDiff = GetDiff((int)prevAngle, (int)myTransform.eulerAngles.x);
 				// Turning backwards wraps the measured difference near 360, so it is flipped back
 				// to a small step.
 				backwardAngleDiff = Mathf.Clamp(360f-backwardAngleDiff, 10f, 14f);
 				if(Application.platform == RuntimePlatform.Android)
-					backwardAngleDiff = Mathf.Clamp(360f-GetDiff((int)prevY, (int)myTransform.eulerAngles.x), 20f, 24f);
+					backwardAngleDiff = Mathf.Clamp(360f-GetDiff((int)prevAngle, (int)myTransform.eulerAngles.x), 20f, 24f);
 			}
 			backwardAngle -= backwardAngleDiff;
 			// Backward starts at 360 and falls; reaching 5 or below is a full backward flip.
