@@ -58,8 +58,7 @@ public static class KTPlayerPrefs {
 			if(strs.Length > 1)
 			{
 				int value = 0;
-				// A failed parse leaves value at 0, so corrupt and absent entries both
-				// read as 0.
+				// A failed parse leaves value at 0, so corrupt and absent entries both read as 0.
 				int.TryParse(strs[1], out value);
 				return value;
 			}
